@@ -1,0 +1,6 @@
+namespace App.Interfaces;
+
+public interface IZipArchiveService
+{
+    void Unzip(string zipPath, string folderPath);
+}

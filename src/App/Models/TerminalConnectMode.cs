@@ -1,0 +1,7 @@
+namespace App.Models;
+
+/// <summary>Способ связи с сервером терминалов.</summary>
+public enum TerminalConnectMode
+{
+    HttpOnly,
+}
