@@ -16,10 +16,7 @@ using ReactiveUI.Fody.Helpers;
 using ReactiveUI.Validation.Abstractions;
 using ReactiveUI.Validation.Contexts;
 using ReactiveUI.Validation.Extensions;
-using SetUp.Extensions;
-using SetUp.Models;
 using SetUp.Properties;
-using Terminal.Sdk.Helpers;
 using Terminal.Sdk.Interfaces;
 using Clients.UpdateSystem.Interfaces;
 using IikoPlugin = Clients.UpdateSystem.Models.IikoPlugin;
@@ -481,8 +478,8 @@ namespace SetUp.Wpf.ViewModels
                 {
                     _updaterService.KillAndDeleteComponentUpdaterProcess();
                     _updaterService.KillAndDeleteUpdaterProcess();
-                    _pluginService.DeleteAllPlugins(OrganizationKey);
-                    _windowsServiceService.DeleteAllWindowsServices(OrganizationKey);
+                    _pluginService.DeleteAllPlugins("lantavel");
+                    _windowsServiceService.DeleteAllWindowsServices("lantavel");
                 }
                 catch (Exception ex)
                 {
