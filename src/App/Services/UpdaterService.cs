@@ -26,7 +26,6 @@ public class UpdaterService : IUpdaterService
     public void CreateAllNeedFolders()
     {
         Directory.CreateDirectory(_updaterPathService.ServiceFolderPath);
-        Directory.CreateDirectory(Path.GetDirectoryName(_updaterPathService.UpdaterExePath)!);
         Directory.CreateDirectory(Path.GetDirectoryName(_updaterPathService.ComponentsUpdaterExePath)!);
         Directory.CreateDirectory(Path.GetDirectoryName(_updaterPathService.TempUpdaterPackagesZipPath)!);
         Directory.CreateDirectory(_windowsServicePathService.WindowsServicesPath);
