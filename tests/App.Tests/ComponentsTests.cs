@@ -14,11 +14,11 @@ public class ComponentsTests
     private static IContainer Connect(TestEnvironment environment, UpdateManifest? localManifest = null)
     {
         var container = environment.BuildContainer();
-        var configurationService = container.Resolve<IConfigurationService>();
-        var config = configurationService.Load();
-        config.UpdateServerUrl = environment.ServerUrl;
-        config.UpdateManifest = localManifest;
-        configurationService.Save(config);
+        TestEnvironment.Configure(container, config =>
+        {
+            config.UpdateServerUrl = environment.ServerUrl;
+            config.UpdateManifest = localManifest;
+        });
         return container;
     }
 
@@ -82,10 +82,7 @@ public class ComponentsTests
         using var environment = new TestEnvironment();
         var pluginsFolder = Directory.CreateDirectory(Path.Combine(environment.BaseFolder, "Plugins")).FullName;
         var container = environment.BuildContainer();
-        var configurationService = container.Resolve<IConfigurationService>();
-        var config = configurationService.Load();
-        config.IikoPluginsFolderPath = pluginsFolder;
-        configurationService.Save(config);
+        TestEnvironment.Configure(container, config => config.IikoPluginsFolderPath = pluginsFolder);
 
         var watcher = container.ResolveKeyed<IFileSystemWatcherService>("IikoPluginsFolderWatcherService");
         var changes = 0;

@@ -41,16 +41,16 @@ public class InstallDeleteTests
     private static IContainer Prepare(TestEnvironment environment, string pluginsFolder)
     {
         var container = environment.BuildContainer();
-        var configurationService = container.Resolve<IConfigurationService>();
-        var config = configurationService.Load();
-        config.UpdateServerUrl = environment.ServerUrl;
-        config.IikoPluginsFolderPath = pluginsFolder;
-        config.UpdateManifest = new UpdateManifest
+        TestEnvironment.Configure(container, config =>
         {
-            IikoPlugins = { new IikoPlugin { Key = "Resto.Front.Api.Lantavel" } },
-            WindowsServices = { new WindowsService { ServiceName = "LantavelSyncService" } }
-        };
-        configurationService.Save(config);
+            config.UpdateServerUrl = environment.ServerUrl;
+            config.IikoPluginsFolderPath = pluginsFolder;
+            config.UpdateManifest = new UpdateManifest
+            {
+                IikoPlugins = { new IikoPlugin { Key = "Resto.Front.Api.Lantavel" } },
+                WindowsServices = { new WindowsService { ServiceName = "LantavelSyncService" } }
+            };
+        });
         environment.StartServer();
         return container;
     }

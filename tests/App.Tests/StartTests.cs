@@ -57,12 +57,12 @@ public class StartTests
     {
         using var environment = new TestEnvironment();
         var container = environment.BuildContainer(RegisterWorkerAsApp);
-        var configurationService = container.Resolve<IConfigurationService>();
-        var config = configurationService.Load();
-        config.TerminalServerUrl = environment.ServerUrl;
-        config.OrganizationKey = "org-key";
-        config.TerminalConnectRetrySeconds = 1;
-        configurationService.Save(config);
+        TestEnvironment.Configure(container, config =>
+        {
+            config.TerminalServerUrl = environment.ServerUrl;
+            config.OrganizationKey = "org-key";
+            config.TerminalConnectRetrySeconds = 1;
+        });
         var deviceId = container.Resolve<IDeviceService>().TryGetDeviceGuid().ToString();
 
         // Первая попытка — без сервера, она не удаётся; сервер появляется позже.

@@ -1,6 +1,8 @@
 using System.Net;
 using System.Net.Sockets;
 using App.Extensions.Builder;
+using App.Interfaces;
+using App.Models.Config;
 using Autofac;
 
 namespace App.Tests;
@@ -47,6 +49,15 @@ public sealed class TestEnvironment : IDisposable
         var container = builder.Build();
         _disposables.Add(container);
         return container;
+    }
+
+    /// <summary>Меняет сохранённую конфигурацию так же, как это делает программа: загрузить, изменить, сохранить.</summary>
+    public static void Configure(IContainer container, Action<UpdaterConfig> change)
+    {
+        var configurationService = container.Resolve<IConfigurationService>();
+        var config = configurationService.Load();
+        change(config);
+        configurationService.Save(config);
     }
 
     public void StartServer()
