@@ -98,6 +98,22 @@ public class ComponentsTests
     }
 
     [Fact]
+    public void ComponentsUpdaterWatcherResolvedOnAFreshBaseFolderFiresWhenTheExeIsWritten()
+    {
+        using var environment = new TestEnvironment();
+        var container = environment.BuildContainer();
+        var exePath = container.Resolve<IUpdaterPathService>().ComponentsUpdaterExePath;
+
+        using var watcher = container.ResolveKeyed<IFileSystemWatcherService>("ComponentsUpdaterFolderWatcherService");
+        var changes = 0;
+        using var subscription = watcher.Changed.Subscribe(_ => Interlocked.Increment(ref changes));
+        Directory.CreateDirectory(Path.GetDirectoryName(exePath)!);
+        File.WriteAllText(exePath, "exe");
+
+        Assert.True(TestEnvironment.WaitUntil(() => changes > 0));
+    }
+
+    [Fact]
     public void WatcherOfAMissingFolderNeverFires()
     {
         using var environment = new TestEnvironment();

@@ -35,8 +35,9 @@ public static class ServicesContext
         builder.RegisterType<ZipArchiveService>().As<IZipArchiveService>().SingleInstance();
 
         // Наблюдатели создаются заново при каждом обращении; их освобождает модель представления.
-        RegisterWatcher(builder, "UpdaterFolderWatcherService", _ => Path.GetDirectoryName(paths.UpdaterExePath));
-        RegisterWatcher(builder, "ComponentsUpdaterFolderWatcherService", _ => Path.GetDirectoryName(paths.ComponentsUpdaterExePath));
+        // Папки обновлятора программа создаёт сама, поэтому создаём их заранее, чтобы наблюдатель срабатывал и при первом запуске.
+        RegisterWatcher(builder, "UpdaterFolderWatcherService", _ => Directory.CreateDirectory(Path.GetDirectoryName(paths.UpdaterExePath)!).FullName);
+        RegisterWatcher(builder, "ComponentsUpdaterFolderWatcherService", _ => Directory.CreateDirectory(Path.GetDirectoryName(paths.ComponentsUpdaterExePath)!).FullName);
         RegisterWatcher(builder, "IikoPluginsFolderWatcherService",
             ctx => ctx.Resolve<IConfigurationService>().Load().IikoPluginsFolderPath);
         RegisterWatcher(builder, "WindowsServicesFolderWatcherService", _ => paths.WindowsServicesPath);
