@@ -300,6 +300,15 @@ namespace SetUp.Properties {
         }
         
         /// <summary>
+        ///   Ищет локализованную строку, похожую на Не удалось установить приложение. {0}.
+        /// </summary>
+        internal static string MessageBox_InstallFailed {
+            get {
+                return ResourceManager.GetString("MessageBox_InstallFailed", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Ищет локализованную строку, похожую на Не удалось деинсталлировать приложение..
         /// </summary>
         internal static string MessageBox_UninstallFailed {

@@ -463,9 +463,15 @@ namespace SetUp.Wpf.ViewModels
                     _updaterService.InstallAndRunUpdater();
                     View.Dispatcher.Invoke(() => { System.Windows.MessageBox.Show(View, Resources.MessageBox_InstallSuccess); });
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    _logger.Error(ex, ex.Message);
                     DeleteCommand.Execute().RunAsync(CancellationToken.None);
+                    View.Dispatcher.Invoke(() =>
+                    {
+                        System.Windows.MessageBox.Show(View,
+                            string.Format(Resources.MessageBox_InstallFailed, ex.Message));
+                    });
                 }
             });
         }
