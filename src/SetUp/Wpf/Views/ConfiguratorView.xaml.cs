@@ -22,7 +22,7 @@ public partial class ConfiguratorView : IViewFor<ConfiguratorViewModel>
 {
 	private const double PanelHorizontalPadding = 32; // левый + правый отступ Margin="16"
 	private const double PanelVerticalPadding = 24; // верхний + нижний отступ Margin="12"
-	private const double LeftColumnWidth = 388; // WidthIikoPliginsFolder = 300 + Button 88
+	private const double LeftColumnWidth = 388; // WidthIikoPluginsFolder = 300 + Button 88
 	private const double ComponentsBlockWidthNoScroll = 445;
 	private const double ComponentsBlockWidthWithScroll = 465;
 	private const double ColumnGap = 12; // Margin="6,0" у правой границы
@@ -73,7 +73,7 @@ public partial class ConfiguratorView : IViewFor<ConfiguratorViewModel>
 			this.Bind(ViewModel, x => x.CashServerFolderPath, y => y.IikoCashServerFolderPathTextBox.Text)
 				.DisposeWith(disposable);
 
-			this.Bind(ViewModel, x => x.PluginsFolderPath, y => y.IikoPliginsFolderPathTextBox.Text)
+			this.Bind(ViewModel, x => x.PluginsFolderPath, y => y.IikoPluginsFolderPathTextBox.Text)
 				.DisposeWith(disposable);
 
 			this.OneWayBind(ViewModel, x => x.DeviceId, y => y.UniqueDeviceIdTextBlock.Text)
