@@ -39,43 +39,41 @@ namespace SetUp.Wpf.ViewModels
 			this._view = view;
 			this.Tags = new ObservableCollection<string>();
 
-			var disposables = new CompositeDisposable();
-			disposables.Add(this.WhenAnyValue(vm => vm.InstallPath, vm => vm.ComponentName)
-				.Subscribe(new Action<(string, string)>(ActualizeUninstalledProperty)));
-
-			this._disposables = disposables;
+			this._disposables = new CompositeDisposable();
+			this._disposables.Add(this.WhenAnyValue(vm => vm.InstallPath, vm => vm.ComponentName)
+				.Subscribe(ActualizeUninstalledProperty));
 		}
 
 		internal void ActualizeUninstalledProperty((string, string) arg)
 		{
-			this.ActualizeUninstalledProperty((string)null);
+			this.ActualizeUninstalledProperty(null);
 		}
 
 		internal void ActualizeUninstalledProperty(string path)
 		{
 			if (this.IsInactive)
 			{
-				this._view.Dispatcher.Invoke(new Action(() =>
+				this._view.Dispatcher.Invoke(() =>
 				{
 					this.Uninstalled = false;
 					this.ShortName = this.GetShortName(this.ComponentName);
-				}));
+				});
 			}
 			else if (string.IsNullOrEmpty(this.InstallPath) || string.IsNullOrEmpty(this.ComponentName))
 			{
-				this._view.Dispatcher.Invoke(new Action(() =>
+				this._view.Dispatcher.Invoke(() =>
 				{
 					this.Uninstalled = true;
 					this.ShortName = this.GetShortName(this.ComponentName);
-				}));
+				});
 			}
 			else
 			{
-				this._view.Dispatcher.Invoke(new Action(() =>
+				this._view.Dispatcher.Invoke(() =>
 				{
 					this.Uninstalled = !Directory.Exists(Path.Combine(this.InstallPath, this.ComponentName));
 					this.ShortName = this.GetShortName(this.ComponentName);
-				}));
+				});
 			}
 		}
 

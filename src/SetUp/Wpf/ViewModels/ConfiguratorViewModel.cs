@@ -83,32 +83,32 @@ namespace SetUp.Wpf.ViewModels
             DeleteCommand = ReactiveCommand.CreateFromObservable(Delete, CanDeleteObservable);
             CloseCommand = ReactiveCommand.CreateFromObservable(Close);
 
-            var disposables = new CompositeDisposable();
-            disposables.Add(LoadComponentsDataCommand.ThrownExceptions.Subscribe(ex =>
+            _disposables = new CompositeDisposable();
+            _disposables.Add(LoadComponentsDataCommand.ThrownExceptions.Subscribe(ex =>
             {
                 _logger.Error(ex, ex.Message);
             }));
-            disposables.Add(SaveConfigCommand.ThrownExceptions.Subscribe(ex =>
+            _disposables.Add(SaveConfigCommand.ThrownExceptions.Subscribe(ex =>
             {
                 _logger.Error(ex, ex.Message);
             }));
-            disposables.Add(LoadDataCommand.ThrownExceptions.Subscribe(ex =>
+            _disposables.Add(LoadDataCommand.ThrownExceptions.Subscribe(ex =>
             {
                 _logger.Error(ex, ex.Message);
             }));
-            disposables.Add(InstallCommand.ThrownExceptions.Subscribe(ex =>
+            _disposables.Add(InstallCommand.ThrownExceptions.Subscribe(ex =>
             {
                 _logger.Error(ex, ex.Message);
             }));
-            disposables.Add(DeleteCommand.ThrownExceptions.Subscribe(ex =>
+            _disposables.Add(DeleteCommand.ThrownExceptions.Subscribe(ex =>
             {
                 _logger.Error(ex, ex.Message);
             }));
-            disposables.Add(CloseCommand.ThrownExceptions.Subscribe(ex =>
+            _disposables.Add(CloseCommand.ThrownExceptions.Subscribe(ex =>
             {
                 _logger.Error(ex, ex.Message);
             }));
-            disposables.Add(this.WhenAnyValue(vm => vm.PluginsFolderPath, vm => vm.CashServerFolderPath)
+            _disposables.Add(this.WhenAnyValue(vm => vm.PluginsFolderPath, vm => vm.CashServerFolderPath)
                 .Throttle(TimeSpan.FromMilliseconds(500))
                 .Subscribe(_ =>
                 {
@@ -116,9 +116,9 @@ namespace SetUp.Wpf.ViewModels
                     if (_initialLoadCompleted)
                         ResetInstallPath();
                 }));
-            disposables.Add(this.WhenAnyValue(vm => vm.PluginsFolderPath, vm => vm.CashServerFolderPath)
+            _disposables.Add(this.WhenAnyValue(vm => vm.PluginsFolderPath, vm => vm.CashServerFolderPath)
                 .Subscribe(_ => UpdatePathStatuses()));
-            disposables.Add(LoadDataCommand.IsExecuting
+            _disposables.Add(LoadDataCommand.IsExecuting
                 .CombineLatest(
                     LoadComponentsDataCommand.IsExecuting,
                     SaveConfigCommand.IsExecuting,
@@ -133,8 +133,6 @@ namespace SetUp.Wpf.ViewModels
                     _anyCommandExecuting = isExecuting;
                     UpdateBusyState();
                 }));
-
-            _disposables = disposables;
         }
 
         private void UpdateBusyState()
@@ -262,10 +260,10 @@ namespace SetUp.Wpf.ViewModels
                         DeviceId = deviceId;
                         ReleaseVersion = "2.6.0.2";
                         ReleaseType = "prod";
-                        OrganizationKey = string.IsNullOrWhiteSpace(config?.OrganizationKey)
+                        OrganizationKey = string.IsNullOrWhiteSpace(config.OrganizationKey)
                             ? "lantavel"
-                            : $"lantavel | {config?.OrganizationKey}";
-                        if (config?.UpdateManifest != null)
+                            : $"lantavel | {config.OrganizationKey}";
+                        if (config.UpdateManifest != null)
                             OrganizationKey += " | local manifest";
                         UpdatePathStatuses();
                     });
@@ -402,7 +400,7 @@ namespace SetUp.Wpf.ViewModels
 
             IsVersionOutdated = !string.Equals(
                 latestVersion.Trim(),
-                "2.6.0.2".Trim(),
+                "2.6.0.2",
                 StringComparison.OrdinalIgnoreCase);
 
             if (IsVersionOutdated)
